@@ -1,0 +1,16 @@
+using SelsaNo.Pages;
+
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SelsaNo.Modals
+{
+    public partial class AddReviewModal : ModalPage
+    {
+        public AddReviewModal()
+        {
+            InitializeComponent();
+        }
+    }
+}

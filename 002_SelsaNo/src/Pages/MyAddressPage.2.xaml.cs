@@ -1,0 +1,182 @@
+using System.Collections.Generic;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.TextInputLayout;
+using Xamarin.CommunityToolkit.UI.Views;
+using SelsaNo.ViewModels;
+
+namespace SelsaNo.Pages
+{
+	[XamlFilePath("Views\\Pages\\MyAddressPage.xaml")]
+	public partial class MyAddressPage : Page
+	{
+		private void InitializeComponent()
+		{
+			Title = "My Address";
+			SetValue(ViewModelLocator.AutoWireViewModelProperty, true);
+			Style = (Style)FindStaticResource("PageWithTitleBar");
+
+			Resources.Add(new Style(typeof(SfTextInputLayout))
+			{
+				Setters =
+				{
+					new Setter
+					{
+						Property = SfTextInputLayout.InputViewPaddingProperty,
+						Value = new Thickness(0.0, 10.0)
+					},
+					new Setter
+					{
+						Property = SfTextInputLayout.ContainerTypeProperty,
+						Value = ContainerType.Filled
+					},
+					new Setter
+					{
+						Property = SfTextInputLayout.ContainerBackgroundColorProperty,
+						Value = FindStaticResource("BackgroundSecondaryColor")
+					},
+					new Setter
+					{
+						Property = SfTextInputLayout.ReserveSpaceForAssistiveLabelsProperty,
+						Value = false
+					}
+				}
+			});
+			Resources.Add(new Style(typeof(Entry))
+			{
+				Setters =
+				{
+					new Setter
+					{
+						Property = Entry.TextColorProperty,
+						Value = FindStaticResource("TextSecondaryColor")
+					},
+					new Setter
+					{
+						Property = VisualElement.TranslationYProperty,
+						Value = Device.RuntimePlatform == Device.Android ? 2.0 : 0.0
+					}
+				}
+			});
+			Resources.Add("Icon", new Style(typeof(Image))
+			{
+				Setters =
+				{
+					new Setter
+					{
+						Property = VisualElement.HeightRequestProperty,
+						Value = 20.0
+					},
+					new Setter
+					{
+						Property = VisualElement.WidthRequestProperty,
+						Value = 20.0
+					},
+					new Setter
+					{
+						Property = View.HorizontalOptionsProperty,
+						Value = LayoutOptions.Center
+					},
+					new Setter
+					{
+						Property = View.VerticalOptionsProperty,
+						Value = LayoutOptions.Center
+					}
+				}
+			});
+
+			ToolbarItem toolbarItem = new ToolbarItem();
+			toolbarItem.SetBinding(MenuItem.CommandProperty, "AddAddressCommand");
+			FontImageSource fontImageSource = new FontImageSource
+			{
+				FontFamily = (string)FindStaticResource("AppIcons"),
+				Glyph = "\uE92B",
+				Size = 20.0,
+				Color = Color.Black
+			};
+			toolbarItem.IconImageSource = fontImageSource;
+			ToolbarItems.Add(toolbarItem);
+
+			StackLayout stackLayout = new StackLayout
+			{
+				Margin = new Thickness(-15.0, 0.0)
+			};
+			stackLayout.SetValue(StateLayout.AnimateStateChangesProperty, false);
+			stackLayout.SetBinding(StateLayout.CurrentStateProperty, "LoadState");
+			stackLayout.BackgroundColor = (Color)FindStaticResource("BackgroundSecondaryColor");
+			stackLayout.Spacing = 0.0;
+			ICollection<StateView> stateViews = (ICollection<StateView>)stackLayout.GetValue(StateLayout.StateViewsProperty);
+
+			StateView stateView = new StateView
+			{
+				HorizontalOptions = LayoutOptions.Center,
+				StateKey = LayoutState.Loading,
+				VerticalOptions = LayoutOptions.CenterAndExpand,
+				Content = new ActivityIndicator
+				{
+					IsRunning = true,
+					WidthRequest = 50.0
+				}
+			};
+			stateViews.Add(stateView);
+
+			StateView stateView2 = new StateView
+			{
+				StateKey = LayoutState.Success
+			};
+			SfListView sfListView = new SfListView
+			{
+				AutoFitMode = AutoFitMode.DynamicHeight
+			};
+			sfListView.SetBinding(SfListView.ItemsSourceProperty, "Addresses");
+			sfListView.SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple;
+
+			DataTemplate dataTemplate = new DataTemplate();
+			((IDataTemplate)dataTemplate).LoadTemplate = new bl
+			{
+				root = this,
+				parentValues = new object[] { dataTemplate, sfListView, stateView2, stackLayout, this }
+			}.LoadDataTemplate;
+			sfListView.HeaderTemplate = dataTemplate;
+
+			DataTemplate dataTemplate2 = new DataTemplate();
+			((IDataTemplate)dataTemplate2).LoadTemplate = new bm
+			{
+				root = this,
+				parentValues = new object[] { dataTemplate2, sfListView, stateView2, stackLayout, this }
+			}.LoadDataTemplate;
+			sfListView.ItemTemplate = dataTemplate2;
+
+			stateView2.Content = sfListView;
+			stateViews.Add(stateView2);
+
+			Label label = new Label
+			{
+				FontSize = 25.0,
+				Text = "No cards",
+				TextColor = (Color)FindStaticResource("TextSecondaryColor")
+			};
+			StateView stateView3 = new StateView
+			{
+				HorizontalOptions = LayoutOptions.Center,
+				StateKey = LayoutState.Empty,
+				VerticalOptions = LayoutOptions.CenterAndExpand,
+				Content = label
+			};
+			stateViews.Add(stateView3);
+
+			SetValue(ContentPage.ContentProperty, stackLayout);
+		}
+
+		private object FindStaticResource(string key)
+		{
+			if (Resources.TryGetValue(key, out object value))
+			{
+				return value;
+			}
+			return Application.Current.Resources[key];
+		}
+	}
+}

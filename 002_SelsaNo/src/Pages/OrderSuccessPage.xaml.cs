@@ -1,0 +1,11 @@
+namespace SelsaNo.Pages
+{
+    public partial class OrderSuccessPage
+    {
+        public OrderSuccessPage()
+        {
+            InitializeComponent();
+            
+        }
+    }
+}

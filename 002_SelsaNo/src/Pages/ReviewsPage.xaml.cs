@@ -1,0 +1,15 @@
+using SelsaNo.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SelsaNo.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ReviewsPage : Page
+    {
+        public ReviewsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelsaNo.ViewModels
+{
+    public class NotificationsViewModel : ViewModel
+    {
+        public NotificationsViewModel()
+        {
+        }
+    }
+}

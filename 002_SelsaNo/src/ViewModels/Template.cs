@@ -1,0 +1,12 @@
+namespace SelsaNo.ViewModels
+{
+    /// <summary>
+    /// Declares no members beyond the base ViewModel.
+    /// </summary>
+    public class Template : ViewModel
+    {
+        public Template()
+        {
+        }
+    }
+}
