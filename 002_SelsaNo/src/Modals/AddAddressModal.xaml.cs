@@ -1,4 +1,3 @@
-using SelsaNo.Algorithms;
 using SelsaNo.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

@@ -1,6 +1,5 @@
 using SelsaNo.Pages;
 
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

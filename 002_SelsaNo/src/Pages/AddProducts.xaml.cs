@@ -22,7 +22,7 @@ namespace SelsaNo.Pages
         private bool _measured;
         protected readonly INavigationService _navigationService;
         public Guid ProductMachineId;
-        String TelrivikApi = "https://api.shopbackend.example";
+        String TelrivikApi = Settings.ShopBackendUrl;
         MarketProduct productToSend = new MarketProduct();
 
         public AddProduct()

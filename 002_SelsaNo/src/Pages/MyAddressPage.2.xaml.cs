@@ -133,20 +133,10 @@ namespace SelsaNo.Pages
 			sfListView.SetBinding(SfListView.ItemsSourceProperty, "Addresses");
 			sfListView.SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple;
 
-			DataTemplate dataTemplate = new DataTemplate();
-			((IDataTemplate)dataTemplate).LoadTemplate = new bl
-			{
-				root = this,
-				parentValues = new object[] { dataTemplate, sfListView, stateView2, stackLayout, this }
-			}.LoadDataTemplate;
+			DataTemplate dataTemplate = SpacerTemplate;
 			sfListView.HeaderTemplate = dataTemplate;
 
-			DataTemplate dataTemplate2 = new DataTemplate();
-			((IDataTemplate)dataTemplate2).LoadTemplate = new bm
-			{
-				root = this,
-				parentValues = new object[] { dataTemplate2, sfListView, stateView2, stackLayout, this }
-			}.LoadDataTemplate;
+			DataTemplate dataTemplate2 = new DataTemplate(CreateAddressTemplateView);
 			sfListView.ItemTemplate = dataTemplate2;
 
 			stateView2.Content = sfListView;
@@ -155,7 +145,7 @@ namespace SelsaNo.Pages
 			Label label = new Label
 			{
 				FontSize = 25.0,
-				Text = "No cards",
+				Text = "No addresses",
 				TextColor = (Color)FindStaticResource("TextSecondaryColor")
 			};
 			StateView stateView3 = new StateView

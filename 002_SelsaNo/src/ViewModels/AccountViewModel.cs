@@ -4,8 +4,6 @@ using System.Windows.Input;
 using SelsaNo.Models;
 using SelsaNo.Pages;
 using SelsaNo.Services.Navigation;
-using SelsaNo.Services.Order;
-using SelsaNo.Services.Market;
 using Xamarin.Forms;
 using static System.Net.WebUtility;
 using Xamarin.CommunityToolkit.ObjectModel;

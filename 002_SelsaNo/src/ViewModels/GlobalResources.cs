@@ -45,7 +45,7 @@ public class GlobalResources : ViewModel
     // define un Objeto para la imagen del QR
     public string _qrImage;
 
-    string MonectaApi = "https://www.shop.example/";
+    string MonectaApi = SelsaNo.Services.Settings.ShopUrl;
     /// <summary>
     /// Shape of the JSON payload of ReceiveObjectUpdateNotification.
     /// </summary>

@@ -14,9 +14,7 @@ using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using System.Net.NetworkInformation;
 using System.Collections;
-using SelsaNo.Models.JsonModels;
 using Newtonsoft.Json;
-using Syncfusion.Licensing;
 using System.Security.Cryptography.X509Certificates;
 
 namespace SelsaNo.ViewModels

@@ -3,7 +3,6 @@ using SelsaNo.Pages;
 using SelsaNo.Services.Cart;
 using SelsaNo.Services.Navigation;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 

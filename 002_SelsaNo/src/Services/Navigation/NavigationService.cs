@@ -44,7 +44,7 @@ namespace SelsaNo.Services.Navigation {
                 }
                 else
                 {
-                    _pageService.MainPage = new NavigationPage(_pageService.CreatePage<Pages.MainPage>());
+                    _pageService.MainPage = new NavigationPage(_pageService.CreatePage<SelsaNo.Pages.MainPage>());
                 }
                 
             }
@@ -60,7 +60,7 @@ namespace SelsaNo.Services.Navigation {
         /// </summary>
         /// <typeparam name="T">The type of page to push onto the navigation stack.</typeparam>
         /// <param name="options">Options to configure the push operation or leave as it is.</param>
-        public async Task PushAsync<T>(NavigationOptions? options = null) where T : Pages.Page {
+        public async Task PushAsync<T>(NavigationOptions? options = null) where T : SelsaNo.Pages.Page {
             // Null options create the page with null data and leave the rest of the stack
             // untouched.
             var page = _pageService.CreatePage<T>(options?.Data);

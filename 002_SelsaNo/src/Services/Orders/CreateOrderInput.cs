@@ -13,7 +13,7 @@ namespace SelsaNo.Services.Orders {
         /// <param name="shippingAddress">Order ship address.</param>
         /// <param name="creditCard">Credit card to be charged.</param>
         /// <param name="deliveryMethod">Shipping method.</param>
-        public CreateOrderInput(PaymentMethod paymentMethod, Address shippingAddress,
+        public CreateOrderInput(PaymentMethod paymentMethod, Models.Address shippingAddress,
             CreditCard? creditCard = null, DeliveryMethod deliveryMethod = DeliveryMethod.Standard)
         {
             // A credit card is stored only when paymentMethod is PaymentMethod.CreditCard. For any
@@ -40,7 +40,7 @@ namespace SelsaNo.Services.Orders {
         /// <summary>
         /// Gets the order ship address.
         /// </summary>
-        public Address ShippingAddress { get; }
+        public Models.Address ShippingAddress { get; }
 
         /// <summary>
         /// Gets the credit card to be charged.

@@ -20,8 +20,8 @@ namespace SelsaNo.Services.Products
     /// </summary>
     public class IxterelServerApi : IIxterelServer
     {
-        private string IxterelApiUrl = "https://www.app-server.example";
-        private string CustomerManagerUrl = "https://www.app-server.example/CustomersManager";
+        private string IxterelApiUrl = Settings.AppServerUrl;
+        private string CustomerManagerUrl = Settings.AppServerUrl + "/CustomersManager";
 
 
         public class WebLogin
@@ -36,7 +36,7 @@ namespace SelsaNo.Services.Products
         private static HttpClient IxterelServerHttpClient = new HttpClient();
 
 
-        private string TelrivikApi = "https://www.app-server.example";
+        private string TelrivikApi = Settings.AppServerUrl;
 
         
 
@@ -46,7 +46,7 @@ namespace SelsaNo.Services.Products
             // The client is static, so each new instance resets headers, base address and timeout
             // for every user of it.
             IxterelServerHttpClient.DefaultRequestHeaders.Clear();
-            IxterelServerHttpClient.BaseAddress = new Uri("https://www.app-server.example/ServerApi/");
+            IxterelServerHttpClient.BaseAddress = new Uri(Settings.AppServerUrl + "/ServerApi/");
             IxterelServerHttpClient.Timeout = TimeSpan.FromMinutes(3);
             IxterelServerHttpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
@@ -200,7 +200,7 @@ namespace SelsaNo.Services.Products
         {
             var Request = new HttpRequestMessage();
             // This URL is fixed and never reads "IxterelSufix", so it needs no registered store.
-            Uri RestURl = new Uri("https://www.app-server.example/ServerApi/Api/LiveSync/GetMarketUser");
+            Uri RestURl = new Uri(Settings.AppServerUrl + "/ServerApi/Api/LiveSync/GetMarketUser");
             Request.Method = HttpMethod.Post;
             var StrinContentRequest = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(marketUser), Encoding.UTF8, "application/json");
 

@@ -1,0 +1,11 @@
+using Syncfusion.SfRating.XForms;
+
+namespace SelsaNo.Controls
+{
+    /// <summary>
+    /// The app's star rating.
+    /// </summary>
+    public class RatingEx : SfRating
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SelsaNo.Models
+{
+    public class Country
+    {
+        public string Name { get; set; }
+    }
+}

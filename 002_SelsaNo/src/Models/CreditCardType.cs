@@ -1,0 +1,8 @@
+namespace SelsaNo.Models
+{
+    public enum CreditCardType
+    {
+        Mastercard,
+        Visa
+    }
+}

@@ -1,0 +1,7 @@
+namespace SelsaNo.Models
+{
+    public enum DeliveryMethod
+    {
+        Standard
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelsaNo.Models
+{
+    public enum PaymentMethod
+    {
+        CreditCard,
+        Paypal,
+        ApplePay
+    }
+}

@@ -1,0 +1,10 @@
+namespace SelsaNo.Pages
+{
+    public partial class AccountTab : Tab
+    {
+        public AccountTab()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SelsaNo.Pages
+{
+    public partial class MachineListPage : Page
+    {
+        public MachineListPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

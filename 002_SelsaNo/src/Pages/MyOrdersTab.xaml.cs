@@ -1,0 +1,10 @@
+namespace SelsaNo.Pages
+{
+    public partial class MyOrdersTab : Tab
+    {
+        public MyOrdersTab()
+        {
+            InitializeComponent();
+        }
+    }
+}

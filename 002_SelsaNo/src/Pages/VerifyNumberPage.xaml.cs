@@ -1,0 +1,10 @@
+namespace SelsaNo.Pages
+{
+    public partial class VerifyNumberPage : Page
+    {
+        public VerifyNumberPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace SelsaNo.Services.Address
+{
+    public interface IAddressService
+    {
+        Task<Models.Address[]> GetAddressesAsync();
+
+        Task<Models.Address> AddAddressAsync(AddAddressInput input);
+    }
+}

@@ -1,0 +1,8 @@
+namespace SelsaNo.ViewModels
+{
+    public enum LoadStatus
+    {
+        Loading,
+        Success
+    }
+}
