@@ -1,6 +1,6 @@
 // Stand-in for the phone and its Xamarin.Forms platform, which can't be had here. It installs a headless platform
 // (Platform.cs), creates the app's App and starts it as a platform does, shows the pages it is given (appearing,
-// IsPlatformEnabled, alerts), and stands in for the screen and the finger: each line read from stdin is a user action,
+// IsPlatformEnabled, laid out to the screen's size, alerts), and stands in for the screen and the finger: each line read from stdin is a user action,
 // and after each it prints what the screen shows.
 using System;
 using System.Collections.Generic;
@@ -111,13 +111,13 @@ namespace Phone
         List<Page> ShownPages() => Chain(ModalStack.LastOrDefault() ?? Application.Current?.MainPage)
             .Concat(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack).ToList();
 
-        /// <summary>After each piece of main-thread work: pages that left the screen disappear, pages that came on it appear.</summary>
+        /// <summary>After each piece of main-thread work: pages that left the screen disappear, pages that came on it appear and are laid out.</summary>
         public void Refresh()
         {
             if (Application.Current == null) return;
             var shown = ShownPages();
             foreach (var page in Enumerable.Reverse(_shown).Except(shown)) page.SendDisappearing();
-            foreach (var page in shown.Except(_shown)) { page.IsPlatformEnabled = true; page.SendAppearing(); }
+            foreach (var page in shown.Except(_shown)) { page.IsPlatformEnabled = true; page.SendAppearing(); page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize)); }
             _shown = shown;
         }
 

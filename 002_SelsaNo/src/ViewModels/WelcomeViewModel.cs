@@ -49,8 +49,8 @@ namespace SelsaNo.ViewModels
         }
 
         /// <summary>
-        /// Operator sign-in. Any response that contains neither rejection text is taken as the
-        /// operator's IxterelSufix.
+        /// Operator sign-in. Any response that contains neither rejection text and is not the
+        /// "Error" of an unreachable server is taken as the operator's IxterelSufix.
         /// </summary>
         private async Task OperatorLoginCommands()
         {
@@ -58,7 +58,7 @@ namespace SelsaNo.ViewModels
             {
                 var response = await _ixterelServerService.OperatorLogin(Email, Password);
 
-                if (!response.Contains("Invalid Email") && !response.Contains("Invalid Password"))
+                if (!response.Contains("Invalid Email") && !response.Contains("Invalid Password") && response != "Error")
                 {
                     // Stored as the string "True", not a bool.
                     Application.Current.Properties["OperatorManager"] = "True";
@@ -77,7 +77,7 @@ namespace SelsaNo.ViewModels
                     // field.
                     await Application.Current.MainPage.DisplayAlert("Error", "Invalid Credentials", "OK");
                 }
-                else if (response.Contains("Invalid Credentials"))
+                else if (response.Contains("Invalid Password"))
                 {
                     await Application.Current.MainPage.DisplayAlert("Error", "Invalid Credentials", "OK");
                 }
