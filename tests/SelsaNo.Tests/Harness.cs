@@ -97,7 +97,7 @@ namespace SelsaNo.Tests
             return main.Navigation.ModalStack.LastOrDefault() ?? (main as NavigationPage)?.CurrentPage ?? main;
         });
 
-        public static T ViewModelOf<T>() => Run(() => (T)TopPage.BindingContext);
+        public static T ViewModelOf<T>() => (T)TopPage.BindingContext;
     }
 
     /// <summary>The backend stand-in, started on a free loopback port with its seed data; the app's hosts point at it.</summary>
