@@ -137,7 +137,7 @@ namespace Phone
                         foreach (var tab in tabs.Children)
                             nodes.Add(new Node { Element = tab, Text = tab.Title, Line = $"Tab: {tab.Title}{(tab == tabs.CurrentPage ? " *" : "")}", Tap = () => tabs.CurrentPage = tab });
                     foreach (var item in page.ToolbarItems)
-                        nodes.Add(new Node { Element = item, Text = item.Text, Line = "ToolbarItem: " + item.Text, Tap = item.IsEnabled ? ((IMenuItemController)item).Activate : null });
+                        nodes.Add(new Node { Element = item, Name = string.IsNullOrEmpty(item.StyleId) ? null : item.StyleId, Text = item.Text, Line = "ToolbarItem" + (string.IsNullOrEmpty(item.StyleId) ? "" : " #" + item.StyleId) + ": " + item.Text, Tap = item.IsEnabled ? ((IMenuItemController)item).Activate : null });
                 }
             Walk(top, 0, nodes);
             return nodes;
@@ -175,12 +175,18 @@ namespace Phone
                 case ItemsView items:
                     return ItemViews(items, depth, nodes);
                 case SwipeView swipe:
+                    // The row, then the swipe items a swipe reveals beside it; a touch anywhere on a swipe item invokes it.
+                    foreach (var child in ((IElementController)e).LogicalChildren) Walk(child, depth, nodes);
                     foreach (var item in new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.Where(s => s != null).SelectMany(s => s))
                         if (item is SwipeItem swipeItem && swipeItem.IsVisible)
                             nodes.Add(new Node { Element = swipeItem, Text = swipeItem.Text, Line = new string(' ', 2 * depth) + "SwipeItem: " + swipeItem.Text, Tap = swipeItem.OnInvoked });
-                        else if (item is SwipeItemView swipeItemView)
-                            Walk(swipeItemView, depth, nodes);
-                    return ((IElementController)e).LogicalChildren;
+                        else if (item is SwipeItemView swipeItemView && swipeItemView.IsVisible)
+                        {
+                            var name = string.IsNullOrEmpty(swipeItemView.StyleId) ? null : swipeItemView.StyleId;
+                            nodes.Add(new Node { Element = swipeItemView, Name = name, Line = new string(' ', 2 * depth) + "SwipeItemView" + (name != null ? " #" + name : "") + " [tap]", Tap = swipeItemView.OnInvoked });
+                            Walk(swipeItemView.Content, depth + 1, nodes);
+                        }
+                    return new Element[0];
                 case Picker picker when picker.IsEnabled:
                     // The picker's items, as its dialog lists them once it is tapped.
                     nodes.AddRange(picker.Items.Select((text, i) => new Node { Element = picker, Text = text, Tap = () => picker.SelectedIndex = i }));
@@ -270,7 +276,7 @@ namespace Phone
                 case InputView input when input is Entry || input is Editor || input is SearchBar:
                     var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('•', input.Text.Length) : input.Text;
                     node.Text = string.IsNullOrEmpty(shown) ? $"({input.Placeholder})" : shown;
-                    if (input.IsEnabled && !input.IsReadOnly) node.Type = text => input.Text = text;
+                    if (input.IsEnabled && !input.IsReadOnly) node.Type = text => { input.Text = text; (input as Entry)?.SendCompleted(); };
                     break;
                 case Switch toggle:
                     node.Text = toggle.IsToggled ? "on" : "off";
@@ -371,6 +377,8 @@ namespace Phone
             Action TapOf(Node n)
             {
                 if (n.Tap != null) return n.Tap;
+                var around = Ancestors(n.Element).Select(a => tappable.FirstOrDefault(t => t.Element == a)).FirstOrDefault(t => t != null);
+                if (around != null) return around.Tap;
                 for (var e = n.Element.Parent; e != null && !(e is Page); e = e.Parent)
                 {
                     var inside = tappable.Where(t => t.Element == e || Ancestors(t.Element).Contains(e)).Take(2).ToList();

@@ -76,6 +76,12 @@ namespace SelsaNo.ViewModels
 
         private async Task LoadProductsAsync()
         {
+            // The pull-to-refresh, bound to LoadStatus, runs LoadCommand as loading shows: one load at a time.
+            if (LoadStatus == LoadStatus.Loading)
+            {
+                return;
+            }
+
             LoadStatus = LoadStatus.Loading;
 
             var products = await _productService.GetProductsAsync(Filter);

@@ -2,6 +2,7 @@ namespace SelsaNo.ViewModels
 {
     public enum LoadStatus
     {
+        None,
         Loading,
         Success
     }
