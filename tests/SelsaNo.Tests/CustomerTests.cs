@@ -88,13 +88,17 @@ namespace SelsaNo.Tests
             var favorites = TabModel<FavoritesViewModel>(main, "_favoritesTab");
             TestPhone.Run(() => home.ToggleFavoriteCommand.Execute(Product(home, "Cola")));
             Assert.Equal(new[] { "Cola" }, Names(favorites.Favorites));
+            var closed = 0;
+            var swipe = new SelsaNo.Controls.SwipeViewEx { BindingContext = Product(home, "Cola") };
+            swipe.CloseRequested += (s, e) => closed++;
             TestPhone.Answer = false;
             TestPhone.Run(() => favorites.RemoveItemCommand.Execute(Product(home, "Cola")));
             Assert.Equal(new[] { "Cola" }, Names(favorites.Favorites));
             TestPhone.Answer = true;
             TestPhone.Run(() => favorites.RemoveItemCommand.Execute(Product(home, "Cola")));
             Assert.Empty(favorites.Favorites);
-            Assert.Equal(2, TestPhone.Alerts.Count);
+            Assert.Equal((2, 2), (TestPhone.Alerts.Count, closed));
+            System.GC.KeepAlive(swipe);
             TestPhone.Restart();
             Assert.Empty(TabModel<FavoritesViewModel>((MainPage)Top, "_favoritesTab").Favorites);
         }
