@@ -27,12 +27,6 @@ namespace SelsaNo.Pages
         protected override void OnStart()
         {
             base.OnStart();
-
-            // Opened by OrderSuccessPage's "Track Order" with the order: the orders tab shows it.
-            var stack = Navigation.NavigationStack;
-            if (stack.Count > 1 && stack[stack.Count - 2] is OrderSuccessPage)
-                _shownTab = 1;
-
             _started = true;
             ShowTab(_shownTab);
         }

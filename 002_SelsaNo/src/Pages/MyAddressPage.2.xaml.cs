@@ -87,7 +87,7 @@ namespace SelsaNo.Pages
 				}
 			});
 
-			ToolbarItem toolbarItem = new ToolbarItem();
+			ToolbarItem toolbarItem = new ToolbarItem { Text = "Add address" };
 			toolbarItem.SetBinding(MenuItem.CommandProperty, "AddAddressCommand");
 			FontImageSource fontImageSource = new FontImageSource
 			{

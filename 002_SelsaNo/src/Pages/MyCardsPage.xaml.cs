@@ -57,6 +57,7 @@ namespace SelsaNo.Pages
 
             var addCardItem = new ToolbarItem
             {
+                Text = "Add card",
                 IconImageSource = new FontImageSource
                 {
                     FontFamily = (string)Application.Current.Resources["AppIcons"],

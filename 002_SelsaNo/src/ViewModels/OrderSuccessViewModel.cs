@@ -5,6 +5,7 @@ using SelsaNo.Services.Navigation;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Forms;
 
 namespace SelsaNo.ViewModels
 {
@@ -15,11 +16,15 @@ namespace SelsaNo.ViewModels
 
         public OrderSuccessViewModel()
         {
-            TrackOrderCommand = new AsyncCommand(() =>
-                _navigationService.PushAsync<MainPage>(new NavigationOptions
+            TrackOrderCommand = new AsyncCommand(async () =>
+            {
+                await _navigationService.PushAsync<MainPage>(new NavigationOptions
                 {
                     Data = _order
-                }), allowsMultipleExecutions: true);
+                });
+                // MainPage has no view model to take the order: its orders tab (index 1) shows it.
+                MessagingCenter.Send<object, int>(this, "GoToTab", 1);
+            }, allowsMultipleExecutions: true);
         }
 
         public override void Initialize(object navigationData)

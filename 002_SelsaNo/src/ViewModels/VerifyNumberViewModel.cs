@@ -1,0 +1,6 @@
+namespace SelsaNo.ViewModels
+{
+    public class VerifyNumberViewModel : ViewModel
+    {
+    }
+}
