@@ -96,8 +96,6 @@ namespace SelsaNo.Tests
             var main = Application.Current.MainPage;
             return main.Navigation.ModalStack.LastOrDefault() ?? (main as NavigationPage)?.CurrentPage ?? main;
         });
-
-        public static T ViewModelOf<T>() => (T)TopPage.BindingContext;
     }
 
     /// <summary>The backend stand-in, started on a free loopback port with its seed data; the app's hosts point at it.</summary>
