@@ -21,7 +21,7 @@ namespace SelsaNo.Pages
         private const string RESIZE_ANIM_NAME = "resize";
         private bool _measured;
         protected readonly INavigationService _navigationService;
-        public Guid ProductMachineId;
+        public Guid ProductMachineId = ViewModels.GlobalResources.App.ID;
         String TelrivikApi = Settings.ShopBackendUrl;
         MarketProduct productToSend = new MarketProduct();
 
