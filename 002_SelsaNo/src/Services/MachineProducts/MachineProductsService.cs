@@ -39,57 +39,7 @@ namespace SelsaNo.Services.MachineProducts
 
             foreach (DataModels.MarketProduct marketProduct in MarketProductList)
             {
-                string img;
-                if (string.IsNullOrEmpty(marketProduct.ImageURL))
-                {
-                    img = "broccoli.png";
-                }
-                else
-                {
-                    img = marketProduct.ImageURL;
-                }
-
-                bool isFavorite;
-                // Favorites are saved as comma-separated product names under "Id_favorites".
-                // Entries are trimmed and matched by exact, case-sensitive name, so "Tea, Milk"
-                // marks "Milk" but not "milk".
-                if (Application.Current.Properties.ContainsKey("Id_favorites"))
-                {
-                    var value = Application.Current.Properties["Id_favorites"] as string;
-                    if (!string.IsNullOrEmpty(value))
-                    {
-                        isFavorite = value.Split(',').Select(f => f.Trim()).ToList().Contains(marketProduct.Name);
-                    }
-                    else
-                    {
-                        isFavorite = false;
-                    }
-                }
-                else
-                {
-                    isFavorite = false;
-                }
-
-
-                // Every product gets rating 2.5, so a rating filter above 2.5 removes all products
-                // and one at or below 2.5 keeps them all. Category takes the server's Status
-                // value.
-                all.Add(new Models.Product()
-                {
-                    Id = marketProduct.Id,
-                    Name = marketProduct.Name,
-                    Price = (float)marketProduct.Price,
-                    Quantity = marketProduct.Quantity,
-                    Minimum = marketProduct.MinimumQuantity,
-                    Maximum = marketProduct.MaximumQuantity,
-                    Category = marketProduct.Status,
-                    Barcode = marketProduct.Barcode,
-                    AvailableQuantity = marketProduct.Quantity,
-                    Rating = 2.5f,
-                    IsFavorite = isFavorite,
-                    Color = Color.FromHex("#D2FFD0"),
-                    ImageSource = img
-                    });
+                all.Add(CreateProduct(marketProduct));
             }
 
             // Each condition adds another Where, so a product must pass all of them. They run only
@@ -145,6 +95,64 @@ namespace SelsaNo.Services.MachineProducts
             }
 
             return products.ToArray();
+        }
+
+        /// <summary>
+        /// Maps a server product to the product the screens show; ProductService maps the same way.
+        /// </summary>
+        public static Models.Product CreateProduct(DataModels.MarketProduct marketProduct)
+        {
+            string img;
+            if (string.IsNullOrEmpty(marketProduct.ImageURL))
+            {
+                img = "broccoli.png";
+            }
+            else
+            {
+                img = marketProduct.ImageURL;
+            }
+
+            bool isFavorite;
+            // Favorites are saved as comma-separated product names under "Id_favorites".
+            // Entries are trimmed and matched by exact, case-sensitive name, so "Tea, Milk"
+            // marks "Milk" but not "milk".
+            if (Application.Current.Properties.ContainsKey("Id_favorites"))
+            {
+                var value = Application.Current.Properties["Id_favorites"] as string;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    isFavorite = value.Split(',').Select(f => f.Trim()).ToList().Contains(marketProduct.Name);
+                }
+                else
+                {
+                    isFavorite = false;
+                }
+            }
+            else
+            {
+                isFavorite = false;
+            }
+
+
+            // Every product gets rating 2.5, so a rating filter above 2.5 removes all products
+            // and one at or below 2.5 keeps them all. Category takes the server's Status
+            // value.
+            return new Models.Product()
+            {
+                Id = marketProduct.Id,
+                Name = marketProduct.Name,
+                Price = (float)marketProduct.Price,
+                Quantity = marketProduct.Quantity,
+                Minimum = marketProduct.MinimumQuantity,
+                Maximum = marketProduct.MaximumQuantity,
+                Category = marketProduct.Status,
+                Barcode = marketProduct.Barcode,
+                AvailableQuantity = marketProduct.Quantity,
+                Rating = 2.5f,
+                IsFavorite = isFavorite,
+                Color = Color.FromHex("#D2FFD0"),
+                ImageSource = img
+            };
         }
 
         /// <summary>

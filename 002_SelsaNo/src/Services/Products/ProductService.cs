@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using SelsaNo.Services.IxterelServer;
+using SelsaNo.Services.MachineProducts;
 using Xamarin.Forms;
 
 namespace SelsaNo.Services.Products
@@ -35,7 +36,7 @@ namespace SelsaNo.Services.Products
             var marketProducts = await _ixterelServerService.GetMarketProductsAsync();
 
             // A product loaded before is kept as it is; a new one is mapped from the server.
-            _products = marketProducts.Select(m => _products.FirstOrDefault(p => p.Id == m.Id) ?? CreateProduct(m)).ToArray();
+            _products = marketProducts.Select(m => _products.FirstOrDefault(p => p.Id == m.Id) ?? MachineProductsService.CreateProduct(m)).ToArray();
 
             foreach (var product in _products.Where(p => p.IsFavorite && !_favorites.Contains(p)))
             {
@@ -132,29 +133,6 @@ namespace SelsaNo.Services.Products
         {
             Application.Current.Properties.TryGetValue("Id_favorites", out var value);
             return (value as string ?? "").Split(',').Select(f => f.Trim()).Where(f => f != "").ToList();
-        }
-
-        /// <summary>
-        /// Maps as MachineProductsService does.
-        /// </summary>
-        private static Models.Product CreateProduct(DataModels.MarketProduct marketProduct)
-        {
-            return new Models.Product
-            {
-                Id = marketProduct.Id,
-                Name = marketProduct.Name,
-                Price = (float)marketProduct.Price,
-                Quantity = marketProduct.Quantity,
-                Minimum = marketProduct.MinimumQuantity,
-                Maximum = marketProduct.MaximumQuantity,
-                Category = marketProduct.Status,
-                Barcode = marketProduct.Barcode,
-                AvailableQuantity = marketProduct.Quantity,
-                Rating = 2.5f,
-                IsFavorite = GetFavoriteNames().Contains(marketProduct.Name),
-                Color = Color.FromHex("#D2FFD0"),
-                ImageSource = string.IsNullOrEmpty(marketProduct.ImageURL) ? "broccoli.png" : marketProduct.ImageURL
-            };
         }
     }
 }
