@@ -291,6 +291,11 @@ namespace Phone
                     break;
                 case DatePicker date:
                     node.Text = date.Date.ToString(date.Format ?? "d");
+                    if (date.IsEnabled) node.Type = text =>
+                    {
+                        if (DateTime.TryParseExact(text, date.Format ?? "d", CultureInfo.CurrentCulture, DateTimeStyles.None, out var picked)) date.Date = picked;
+                        else Console.WriteLine($"\"{text}\" is not a date in the form {date.Format ?? "d"}.");
+                    };
                     break;
                 case Image image:
                     node.Text = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString();
@@ -400,22 +405,25 @@ namespace Phone
             for (var k = words.Length; k >= 1; k--)
             {
                 var name = string.Join(" ", words.Take(k));
-                var field = nodes.FirstOrDefault(n => n.Name == name || ((InputView)n.Element).Placeholder == name)
+                var field = nodes.FirstOrDefault(n => n.Name == name || ((n.Element as InputView)?.Placeholder ?? (n.Element as SelsaNo.Controls.DatePickerEx)?.Placeholder) == name)
                     ?? nodes.FirstOrDefault(n => Ancestors(n.Element).Any(a => a.StyleId == name));
                 if (field != null) { field.Type(string.Join(" ", words.Skip(k))); return; }
             }
             Console.WriteLine($"No field to type in is named \"{words[0]}\".");
         }
 
-        /// <summary>"A &gt; B" names the first B shown after A (the + of one list item, say); the nodes from A on.</summary>
+        /// <summary>"A &gt; B" names the first B shown after A (the + of one list item, say), and chains
+        /// ("☆ &gt; ☆ &gt; ☆" is the third star); the nodes after the last anchor.</summary>
         static List<Node> After(List<Node> nodes, ref string what)
         {
-            var split = what.IndexOf(" > ", StringComparison.Ordinal);
-            if (split < 0) return nodes;
-            var anchor = what.Substring(0, split);
-            what = what.Substring(split + 3).Trim();
-            var at = nodes.FindIndex(n => n.Name == anchor || n.Text == anchor);
-            return at < 0 ? new List<Node>() : nodes.Skip(at).ToList();
+            for (var split = what.IndexOf(" > ", StringComparison.Ordinal); split >= 0; split = what.IndexOf(" > ", StringComparison.Ordinal))
+            {
+                var anchor = what.Substring(0, split);
+                what = what.Substring(split + 3).Trim();
+                var at = nodes.FindIndex(n => n.Name == anchor || n.Text == anchor);
+                nodes = at < 0 ? new List<Node>() : nodes.Skip(at + 1).ToList();
+            }
+            return nodes;
         }
 
         static IEnumerable<Element> Ancestors(Element e)

@@ -13,6 +13,9 @@ namespace Rg.Plugins.Popup.Pages
             BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
 
         public bool CloseWhenBackgroundIsClicked { get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty); set => SetValue(CloseWhenBackgroundIsClickedProperty, value); }
+
+        // The back button closes the popup unless the popup handles it.
+        protected override bool OnBackButtonPressed() => false;
     }
 }
 

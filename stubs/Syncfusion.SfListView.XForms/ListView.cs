@@ -1,5 +1,7 @@
 // Stand-in for Syncfusion.SfListView.XForms (Syncfusion.ListView.XForms): SfListView and its layout managers.
+using System;
 using System.Collections;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
@@ -17,8 +19,14 @@ namespace Syncfusion.ListView.XForms
         public int SpanCount { get; set; } = 1;
     }
 
+    public class ItemTappedEventArgs : EventArgs
+    {
+        public object ItemData { get; set; }
+    }
+
     // Builds its views as a renderer would: the header from HeaderTemplate, one view per item of ItemsSource
     // from ItemTemplate (kept in step with the collection by BindableLayout), then the footer, in a ScrollView.
+    // While ItemTapped has handlers, a tap on an item's view raises it with that item.
     public class SfListView : ContentView
     {
         public static readonly BindableProperty ItemsSourceProperty = Create(nameof(ItemsSource), typeof(IEnumerable), null);
@@ -60,6 +68,13 @@ namespace Syncfusion.ListView.XForms
         public double ItemSize { get => (double)GetValue(ItemSizeProperty); set => SetValue(ItemSizeProperty, value); }
         public bool IsScrollBarVisible { get => (bool)GetValue(IsScrollBarVisibleProperty); set => SetValue(IsScrollBarVisibleProperty, value); }
         public LayoutBase LayoutManager { get => (LayoutBase)GetValue(LayoutManagerProperty); set => SetValue(LayoutManagerProperty, value); }
+
+        EventHandler<ItemTappedEventArgs> itemTapped;
+        public event EventHandler<ItemTappedEventArgs> ItemTapped
+        {
+            add { itemTapped += value; Update(); }
+            remove { itemTapped -= value; }
+        }
 
         void Update()
         {
@@ -105,9 +120,11 @@ namespace Syncfusion.ListView.XForms
             scroll.VerticalScrollBarVisibility = scroll.HorizontalScrollBarVisibility = IsScrollBarVisible ? ScrollBarVisibility.Default : ScrollBarVisibility.Never;
         }
 
-        // Fixed-size items unless AutoFitMode sizes them; grid layouts share the row between SpanCount items.
+        // Fixed-size items unless AutoFitMode sizes them; grid layouts share the row between SpanCount items; taps raise ItemTapped.
         void SizeItem(View item)
         {
+            if (itemTapped != null && !item.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                item.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => itemTapped?.Invoke(this, new ItemTappedEventArgs { ItemData = item.BindingContext })) });
             if (itemsSpan > 1)
                 FlexLayout.SetBasis(item, new FlexBasis(1f / itemsSpan, true));
             if (AutoFitMode != AutoFitMode.None)

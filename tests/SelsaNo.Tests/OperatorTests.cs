@@ -141,8 +141,8 @@ namespace SelsaNo.Tests
         {
             var list = SignIn();
             var bar = Open(list, "Breakroom North").Items.Single(p => p.Name == "Chocolate Bar");
-            var popup = new EditMultiple(bar);
-            TestPhone.Run(() => PopupNavigation.Instance.PushAsync(popup));
+            Tap(Elements(TestPhone.TopPage).OfType<SwipeView>().Single(row => row.BindingContext == bar));
+            var popup = Assert.IsType<EditMultiple>(PopupNavigation.Instance.PopupStack.Single());
             foreach (var name in new[] { "SumQuantity", "SumMin", "SumMin", "RestMax" })
                 Tap(popup.FindByName<View>(name));
             TestPhone.Run(() => popup.FindByName<Button>("SaveItem").SendClicked());

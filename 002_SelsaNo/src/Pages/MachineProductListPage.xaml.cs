@@ -11,6 +11,7 @@ using SelsaNo.DataModels;
 using SelsaNo.Models;
 using System.Timers;
 using Rg.Plugins.Popup.Services;
+using SelsaNo.Views.Pages;
 
 namespace SelsaNo.Pages
 {
@@ -65,6 +66,11 @@ namespace SelsaNo.Pages
                 product.Quantity += delta;
             }
             product.visible = true;
+        }
+
+        void ListView_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
+        {
+            PopupNavigation.Instance.PushAsync(new EditMultiple((Product)e.ItemData));
         }
 
         void Save_Clicked(object sender, EventArgs e)
