@@ -290,11 +290,12 @@ namespace Phone
                     node.Text = (picker.Title != null ? picker.Title + " " : "") + "[" + string.Join(", ", picker.Items.Select((t, i) => i == picker.SelectedIndex ? "*" + t + "*" : t)) + "]";
                     break;
                 case DatePicker date:
-                    node.Text = date.Date.ToString(date.Format ?? "d");
+                    var format = date.Format ?? "d";
+                    node.Text = date.Date.ToString(format);
                     if (date.IsEnabled) node.Type = text =>
                     {
-                        if (DateTime.TryParseExact(text, date.Format ?? "d", CultureInfo.CurrentCulture, DateTimeStyles.None, out var picked)) date.Date = picked;
-                        else Console.WriteLine($"\"{text}\" is not a date in the form {date.Format ?? "d"}.");
+                        if (DateTime.TryParseExact(text, format, CultureInfo.CurrentCulture, DateTimeStyles.None, out var picked)) date.Date = picked;
+                        else Console.WriteLine($"\"{text}\" is not a date in the form {format}.");
                     };
                     break;
                 case Image image:
