@@ -136,20 +136,24 @@ namespace SelsaNo.Tests
             Assert.Equal(connected ? quantity + 1 : quantity, Open(list, "Breakroom North").Items.Single(p => p.Name == "Cola").Quantity);
         }
 
-        [Fact]
-        public void EditMultipleSendsQuantityMinimumAndMaximum()
+        // A minimum-only edit is saved too, not refused as an unchanged quantity.
+        [Theory]
+        [InlineData("SumQuantity SumMin SumMin RestMax")]
+        [InlineData("SumMin")]
+        public void EditMultipleSendsQuantityMinimumAndMaximum(string taps)
         {
             var list = SignIn();
             var bar = Open(list, "Breakroom North").Items.Single(p => p.Name == "Chocolate Bar");
             Tap(Elements(TestPhone.TopPage).OfType<SwipeView>().Single(row => row.BindingContext == bar));
             var popup = Assert.IsType<EditMultiple>(PopupNavigation.Instance.PopupStack.Single());
-            foreach (var name in new[] { "SumQuantity", "SumMin", "SumMin", "RestMax" })
+            foreach (var name in taps.Split(' '))
                 Tap(popup.FindByName<View>(name));
             TestPhone.Run(() => popup.FindByName<Button>("SaveItem").SendClicked());
 
             Assert.Contains(Success, _popups);
+            int Taps(string name) => taps.Split(' ').Count(t => t == name);
             var saved = Open(list, "Breakroom North").Items.Single(p => p.Name == "Chocolate Bar");
-            Assert.Equal((bar.Quantity + 1, bar.Minimum + 2, bar.Maximum - 1), (saved.Quantity, saved.Minimum, saved.Maximum));
+            Assert.Equal((bar.Quantity + Taps("SumQuantity"), bar.Minimum + Taps("SumMin"), bar.Maximum - Taps("RestMax")), (saved.Quantity, saved.Minimum, saved.Maximum));
         }
 
         [Theory]
@@ -176,13 +180,18 @@ namespace SelsaNo.Tests
         [Theory]
         [InlineData("2.5", "7001", "Product Added Succesfuly!!")]
         [InlineData("2.5", "0077975022047", "Barcode already exists")]
-        [InlineData("abc", "7002", null)]
-        public void AddProductAddsItToTheShownMachine(string price, string barcode, string alert)
+        [InlineData("abc", "7002", "Invalid product data")]
+        [InlineData("2.5", "7003", "Uknown error, please try later", "/nowhere")]
+        [InlineData("2.5", "7004", "Connection refused (127.0.0.1:1)", "http://127.0.0.1:1")]
+        public void AddProductAddsItToTheShownMachine(string price, string barcode, string alert, string server = null)
         {
             var list = SignIn();
             Open(list, "Lobby");
             var add = TestPhone.TopPage.ToolbarItems.Single(t => t.Text == "Add Product");
-            TestPhone.Run(() => ((IMenuItemController)add).Activate());
+            var backend = Environment.GetEnvironmentVariable("SELSANO_SHOP_BACKEND_URL");
+            Environment.SetEnvironmentVariable("SELSANO_SHOP_BACKEND_URL", server?.StartsWith("/") == true ? backend + server : server ?? backend);
+            try { TestPhone.Run(() => ((IMenuItemController)add).Activate()); }
+            finally { Environment.SetEnvironmentVariable("SELSANO_SHOP_BACKEND_URL", backend); }
             var page = Assert.IsType<AddProduct>(TestPhone.TopPage);
             var fields = new[] { ("Name", "Tea " + barcode), ("Price", price), ("Barcode", barcode), ("MinimumQuantity", "1"), ("MaximumQuantity", "5") };
             TestPhone.Run(() =>

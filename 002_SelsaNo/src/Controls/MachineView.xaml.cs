@@ -6,7 +6,7 @@ namespace SelsaNo.Controls
     public partial class MachineView : ContentView
     {
         public static readonly BindableProperty MachineProperty = BindableProperty.Create
-            ("Machine", typeof(SelsaNo.Models.Machine), typeof(SelsaNo.Models.Machine), null, BindingMode.OneWay);
+            ("Machine", typeof(SelsaNo.Models.Machine), typeof(MachineView), null, BindingMode.OneWay);
         public static readonly BindableProperty MachineProductListCommandProperty = BindableProperty.Create
             ("MachineProductListCommand", typeof(ICommand), typeof(MachineView), null, BindingMode.OneWay);
 

@@ -85,7 +85,7 @@ namespace SelsaNo.Pages
 
                 var contentResult = new StringContent(JsonConvert.SerializeObject(productToSend), Encoding.UTF8, "application/json");
                 request.Headers.Add("Accept", "application/json");
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
 
                 try
                 {
@@ -113,19 +113,23 @@ namespace SelsaNo.Pages
                             await DisplayAlert("Error", "Uknown error, please try later", "Ok");
                         }
                     }
+                    else
+                    {
+                        await DisplayAlert("Error", "Uknown error, please try later", "Ok");
+                    }
 
 
                 }
                 catch (Exception ex)
                 {
-
+                    await DisplayAlert("Error", ex.Message, "Ok");
 
                 }
 
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Error", "Invalid product data", "Ok");
 
             }
 

@@ -45,7 +45,7 @@ namespace SelsaNo.Pages
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
         void IncreaseButtonClicked(object sender, EventArgs e)

@@ -104,7 +104,18 @@ public class MachineListViewModel : ViewModel
         _modalService.ShowLoading("Loading Machines");
 
         LoadStatus = LoadStatus.Loading;
-        var machines = await _machineService.GetMachinesAsync();
+        Machine[] machines;
+        try
+        {
+            machines = await _machineService.GetMachinesAsync();
+        }
+        catch (Exception ex)
+        {
+            _modalService.HideLoading();
+            LoadStatus = LoadStatus.None;
+            await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+            return;
+        }
         Machines.Clear();
 
         for (var i = 0; i < machines.Length; i++)

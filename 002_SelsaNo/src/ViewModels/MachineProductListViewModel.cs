@@ -116,7 +116,17 @@ namespace SelsaNo.ViewModels
         {
             GlobalResources.App.ID = _machine.Id;
             
-            Product[] products = await _ixterelServer.GetMachineProductAsync(_machine.Id); // Retrieving products 
+            Product[] products;
+            try
+            {
+                products = await _ixterelServer.GetMachineProductAsync(_machine.Id); // Retrieving products 
+            }
+            catch (Exception ex)
+            {
+                LoadState = LayoutState.Empty;
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+                return;
+            }
             LoadState = LayoutState.Loading; 
 
             string categoryString = "";

@@ -48,9 +48,16 @@ namespace SelsaNo.ViewModels
         
         public async void SessionStart()
         {
-            string email = Application.Current.Properties["Email"] as string;
-            string password = Application.Current.Properties["Password"] as string;
-            await MarketLoginCommands(email, password);
+            try
+            {
+                string email = Application.Current.Properties["Email"] as string;
+                string password = Application.Current.Properties["Password"] as string;
+                await MarketLoginCommands(email, password);
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+            }
         }
         private async Task MarketLoginCommands(string Email, string Password)
         {

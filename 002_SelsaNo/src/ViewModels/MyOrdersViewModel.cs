@@ -35,7 +35,17 @@ namespace SelsaNo.ViewModels
         private async Task LoadOrdersAsync()
         {
             LoadState = LayoutState.Loading;            // load screen shows while orders are loading
-            Order[] orders = await _orderService.GetOrdersAsync();  // awaits for orders to load 
+            Order[] orders;
+            try
+            {
+                orders = await _orderService.GetOrdersAsync();  // awaits for orders to load 
+            }
+            catch (Exception ex)
+            {
+                LoadState = LayoutState.Empty;
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+                return;
+            }
             Orders = orders; 
             foreach(var order in Orders) // This foreach sets the default dropdown for all orders are set to false 
             {

@@ -39,7 +39,16 @@ namespace SelsaNo.ViewModels
         {
             LoadState = LayoutState.Loading;
 
-            Transactions = await _transactionService.GetTransactionsAsync();
+            try
+            {
+                Transactions = await _transactionService.GetTransactionsAsync();
+            }
+            catch (Exception ex)
+            {
+                LoadState = LayoutState.Empty;
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+                return;
+            }
             // The Transactions setter raises no change notification, so it is raised here before
             // LoadState changes.
             OnPropertyChanged(nameof(Transactions));

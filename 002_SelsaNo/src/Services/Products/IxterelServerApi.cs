@@ -65,11 +65,11 @@ namespace SelsaNo.Services.Products
 
             Request.Headers.Add("Accept", "application/json");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             try
             {
-                var httpResponseMessage = await client.PostAsync(RestUrl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestUrl, StrinContentRequest);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
@@ -99,7 +99,7 @@ namespace SelsaNo.Services.Products
         {
 
             Uri RestURl = new Uri(CustomerManagerUrl + "/Api/MobileStoreCodeAssignation");
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             try
             {
@@ -155,7 +155,7 @@ namespace SelsaNo.Services.Products
 
 
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
             // The body is serialized from the WebLogin property names, as
             // {"Email":...,"Password":...}.
             var WebLoginDataJson = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(WebLogin), Encoding.UTF8, "application/json");
@@ -206,11 +206,11 @@ namespace SelsaNo.Services.Products
 
             Request.Headers.Add("Accept", "application/json");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             try
             {
-                var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
@@ -245,7 +245,7 @@ namespace SelsaNo.Services.Products
 
             Request.Headers.Add("Accept", "application/json");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             try
             {
@@ -299,11 +299,11 @@ namespace SelsaNo.Services.Products
 
             Request.Headers.Add("Accept", "application/json");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             try
             {
-                var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {

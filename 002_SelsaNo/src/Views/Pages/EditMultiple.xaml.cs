@@ -14,6 +14,8 @@ namespace SelsaNo.Views.Pages
     {
         Guid ID;
         string QuantityUpdate;
+        string MinUpdate;
+        string MaxUpdate;
         public EditMultiple(SelsaNo.Models.Product product)
         {
             InitializeComponent();
@@ -24,12 +26,14 @@ namespace SelsaNo.Views.Pages
             QuantityUpdate = product.Quantity.ToString();
             MinQty.Text = product.Minimum.ToString();
             MaxQty.Text = product.Maximum.ToString();
+            MinUpdate = MinQty.Text;
+            MaxUpdate = MaxQty.Text;
 
         }
 
         async void SaveItem_Clicked(System.Object sender, System.EventArgs e)
         {
-            if (QuantityUpdate.ToString() == Quantity.Text)
+            if (QuantityUpdate.ToString() == Quantity.Text && MinUpdate == MinQty.Text && MaxUpdate == MaxQty.Text)
             {
                  await DisplayAlert("Error", "Quantity Unchanged!", "OK");
             }
