@@ -309,10 +309,9 @@ namespace SelsaNo.Pages
             if (address == null) return;
 
             // The expander has already toggled the address it shows.
-            var isExpanded = address.IsExpanded;
-            if (isExpanded)
+            if (address.IsExpanded)
             {
-                foreach (var item in ((MyAddressViewModel)ViewModel).Addresses.Where(vm => vm != address))
+                foreach (var item in ((MyAddressViewModel)ViewModel).Addresses.Where(other => other != address))
                     item.IsExpanded = false;
             }
         }

@@ -87,29 +87,28 @@ namespace SelsaNo.Pages
 				}
 			});
 
-			ToolbarItem toolbarItem = new ToolbarItem { Text = "Add address" };
-			toolbarItem.SetBinding(MenuItem.CommandProperty, "AddAddressCommand");
-			FontImageSource fontImageSource = new FontImageSource
+			ToolbarItem addAddressItem = new ToolbarItem { Text = "Add address" };
+			addAddressItem.SetBinding(MenuItem.CommandProperty, "AddAddressCommand");
+			addAddressItem.IconImageSource = new FontImageSource
 			{
 				FontFamily = (string)FindStaticResource("AppIcons"),
 				Glyph = "\uE92B",
 				Size = 20.0,
 				Color = Color.Black
 			};
-			toolbarItem.IconImageSource = fontImageSource;
-			ToolbarItems.Add(toolbarItem);
+			ToolbarItems.Add(addAddressItem);
 
-			StackLayout stackLayout = new StackLayout
+			StackLayout layout = new StackLayout
 			{
 				Margin = new Thickness(-15.0, 0.0)
 			};
-			stackLayout.SetValue(StateLayout.AnimateStateChangesProperty, false);
-			stackLayout.SetBinding(StateLayout.CurrentStateProperty, "LoadState");
-			stackLayout.BackgroundColor = (Color)FindStaticResource("BackgroundSecondaryColor");
-			stackLayout.Spacing = 0.0;
-			ICollection<StateView> stateViews = (ICollection<StateView>)stackLayout.GetValue(StateLayout.StateViewsProperty);
+			layout.SetValue(StateLayout.AnimateStateChangesProperty, false);
+			layout.SetBinding(StateLayout.CurrentStateProperty, "LoadState");
+			layout.BackgroundColor = (Color)FindStaticResource("BackgroundSecondaryColor");
+			layout.Spacing = 0.0;
+			ICollection<StateView> stateViews = (ICollection<StateView>)layout.GetValue(StateLayout.StateViewsProperty);
 
-			StateView stateView = new StateView
+			StateView loadingView = new StateView
 			{
 				HorizontalOptions = LayoutOptions.Center,
 				StateKey = LayoutState.Loading,
@@ -120,44 +119,42 @@ namespace SelsaNo.Pages
 					WidthRequest = 50.0
 				}
 			};
-			stateViews.Add(stateView);
+			stateViews.Add(loadingView);
 
-			StateView stateView2 = new StateView
+			StateView successView = new StateView
 			{
 				StateKey = LayoutState.Success
 			};
-			SfListView sfListView = new SfListView
+			SfListView addressList = new SfListView
 			{
 				AutoFitMode = AutoFitMode.DynamicHeight
 			};
-			sfListView.SetBinding(SfListView.ItemsSourceProperty, "Addresses");
-			sfListView.SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple;
+			addressList.SetBinding(SfListView.ItemsSourceProperty, "Addresses");
+			addressList.SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple;
 
-			DataTemplate dataTemplate = SpacerTemplate;
-			sfListView.HeaderTemplate = dataTemplate;
+			addressList.HeaderTemplate = SpacerTemplate;
 
-			DataTemplate dataTemplate2 = new DataTemplate(CreateAddressTemplateView);
-			sfListView.ItemTemplate = dataTemplate2;
+			addressList.ItemTemplate = new DataTemplate(CreateAddressTemplateView);
 
-			stateView2.Content = sfListView;
-			stateViews.Add(stateView2);
+			successView.Content = addressList;
+			stateViews.Add(successView);
 
-			Label label = new Label
+			Label noAddressesLabel = new Label
 			{
 				FontSize = 25.0,
 				Text = "No addresses",
 				TextColor = (Color)FindStaticResource("TextSecondaryColor")
 			};
-			StateView stateView3 = new StateView
+			StateView emptyView = new StateView
 			{
 				HorizontalOptions = LayoutOptions.Center,
 				StateKey = LayoutState.Empty,
 				VerticalOptions = LayoutOptions.CenterAndExpand,
-				Content = label
+				Content = noAddressesLabel
 			};
-			stateViews.Add(stateView3);
+			stateViews.Add(emptyView);
 
-			SetValue(ContentPage.ContentProperty, stackLayout);
+			Content = layout;
 		}
 
 		private object FindStaticResource(string key)
