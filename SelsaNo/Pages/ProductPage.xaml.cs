@@ -16,14 +16,12 @@ namespace SelsaNo.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductPage : Page
     {
-        // BÖLÜM 1: Getter/Setter Sınıf Elemanları
         public ProductViewModel ViewModel
         {
             get => BindingContext as ProductViewModel;
             set => BindingContext = value;
         }
 
-        // BÖLÜM 2: Constructor ve Initialization
         public ProductPage()
         {
             InitializeComponent();
@@ -31,13 +29,12 @@ namespace SelsaNo.Pages
 
         public ProductPage(ProductViewModel viewModel) : this() => ViewModel = viewModel;
 
-        // BÖLÜM 3: Override Metotları
         protected override bool OnBackButtonPressed()
         {
             ViewModel.GoBackCommand.Execute(null);
             return true;
         }
-        // BÖLÜM 4: Diğer Metotlar
+
         private static T GetResource<T>(string key)
         {
             return (T)Application.Current.Resources[key];
