@@ -28,7 +28,6 @@ namespace SelsaNo.Pages
         public AddProduct()
         {
             InitializeComponent();
-            var fakeGuid = new Guid("11111111-1111-1111-1111-111111111111");
             _navigationService = ServiceProvider.GetService<INavigationService>();
         }
 
@@ -78,18 +77,15 @@ namespace SelsaNo.Pages
                 productToSend.MaximumQuantity = Convert.ToInt32(MaximumQuantity.Text);
                 productToSend.MachineId = ProductMachineId;
 
-                HttpRequestMessage request = new HttpRequestMessage();
-                Uri AddProduct = new Uri(TelrivikApi + "/" + (Application.Current.Properties["IxterelSufix"] as string) + "Api/Api/LiveSync/AddProduct");
-                request.Method = HttpMethod.Post;
+                Uri addProductUrl = new Uri(TelrivikApi + "/" + (Application.Current.Properties["IxterelSufix"] as string) + "Api/Api/LiveSync/AddProduct");
 
 
-                var contentResult = new StringContent(JsonConvert.SerializeObject(productToSend), Encoding.UTF8, "application/json");
-                request.Headers.Add("Accept", "application/json");
+                var requestContent = new StringContent(JsonConvert.SerializeObject(productToSend), Encoding.UTF8, "application/json");
                 using HttpClient client = new HttpClient();
 
                 try
                 {
-                    HttpResponseMessage result = await client.PostAsync(AddProduct, contentResult);
+                    HttpResponseMessage result = await client.PostAsync(addProductUrl, requestContent);
                     
 
                     if (result.IsSuccessStatusCode)
@@ -141,7 +137,7 @@ namespace SelsaNo.Pages
             var cancelBtn = new Button() { Text = "Cancel" };
             cancelBtn.HorizontalOptions = LayoutOptions.Center;
             cancelBtn.VerticalOptions = LayoutOptions.Start;
-            var scannerTab = new ZXingDefaultOverlay
+            var overlay = new ZXingDefaultOverlay
             {
                 TopText = "Touch to focus",
                 BottomText = string.Empty
@@ -151,7 +147,7 @@ namespace SelsaNo.Pages
             {
                 Children =
                     {
-                        scannerTab,
+                        overlay,
                         cancelBtn
                     },
                 VerticalOptions = LayoutOptions.FillAndExpand
