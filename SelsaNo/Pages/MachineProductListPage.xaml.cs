@@ -51,13 +51,13 @@ namespace SelsaNo.Pages
         void IncreaseButtonClicked(object sender, EventArgs e)
         {
          
-            Product data = ((Syncfusion.XForms.EffectsView.SfEffectsView)sender).TouchUpCommandParameter as Product;
-            ChangeQuantity(data, 1);
+            Product product = ((Syncfusion.XForms.EffectsView.SfEffectsView)sender).TouchUpCommandParameter as Product;
+            ChangeQuantity(product, 1);
         }
         void DecreaseButtonClicked(object sender, EventArgs e)
         {
-            Product data = ((Syncfusion.XForms.EffectsView.SfEffectsView)sender).TouchUpCommandParameter as Product;
-            ChangeQuantity(data, -1);
+            Product product = ((Syncfusion.XForms.EffectsView.SfEffectsView)sender).TouchUpCommandParameter as Product;
+            ChangeQuantity(product, -1);
         }
      void ChangeQuantity(Product product, int delta)
         {
@@ -75,8 +75,8 @@ namespace SelsaNo.Pages
 
         void Save_Clicked(object sender, EventArgs e)
         {
-            Product data = ((Button)sender).CommandParameter as Product;
-            Save(data);
+            Product product = ((Button)sender).CommandParameter as Product;
+            Save(product);
         }
 
         void Save(Product product)
@@ -87,17 +87,17 @@ namespace SelsaNo.Pages
 
         }
 
-        private async void SaveItem(Guid ID, int Quantity, int MinQty, int MaxQty)
+        private async void SaveItem(Guid id, int quantity, int minimum, int maximum)
         {
             var hubConnection = GlobalResources.App.hubConnection;
             if (hubConnection != null && hubConnection.State == HubConnectionState.Connected)
             {
                 try
                 {
-                    GlobalResources.App.LastServerHubObjectId = ID.ToString();
+                    GlobalResources.App.LastServerHubObjectId = id.ToString();
                     GlobalResources.App.LastServerHubUpdateType = "MarketProductQuantityUpdate";
-                    string jsonResponse = JsonConvert.SerializeObject(new MarketProduct() { Id = ID, Quantity = Quantity,MinimumQuantity = MinQty, MaximumQuantity = MaxQty, MachineId = GlobalResources.App.ID});
-                    await hubConnection.InvokeAsync("SendMarketProductObjectUpdate", jsonResponse);
+                    string productJson = JsonConvert.SerializeObject(new MarketProduct() { Id = id, Quantity = quantity,MinimumQuantity = minimum, MaximumQuantity = maximum, MachineId = GlobalResources.App.ID});
+                    await hubConnection.InvokeAsync("SendMarketProductObjectUpdate", productJson);
                     Device.StartTimer(TimeSpan.FromSeconds(0.5), () =>
                     {
                         PopupNavigation.Instance.PopAsync(true);

@@ -28,8 +28,8 @@ namespace SelsaNo.Pages
             if (!_measured)
             {
                 _measured = true;
-                var layout = new Rectangle(0, 0, width, AbsoluteLayout.AutoSize);
-                AbsoluteLayout.SetLayoutBounds(_homeImage, layout);
+                var bounds = new Rectangle(0, 0, width, AbsoluteLayout.AutoSize);
+                AbsoluteLayout.SetLayoutBounds(_homeImage, bounds);
                 _rootView.HeightRequest = height;
                 GoTo(_loginView, _loginImage);
             }
@@ -48,9 +48,9 @@ namespace SelsaNo.Pages
             var left = _scrollView.ScrollX + _scrollView.Width;
 
             // Update anchors and visibility of the halfway image and selected tab
-            var layout = new Rectangle(left, 0, _scrollView.Width, AbsoluteLayout.AutoSize);
-            AbsoluteLayout.SetLayoutBounds(tab, layout);
-            AbsoluteLayout.SetLayoutBounds(image, layout);
+            var bounds = new Rectangle(left, 0, _scrollView.Width, AbsoluteLayout.AutoSize);
+            AbsoluteLayout.SetLayoutBounds(tab, bounds);
+            AbsoluteLayout.SetLayoutBounds(image, bounds);
             tab.IsVisible = image.IsVisible = true;
 
             // Animate the scroll view and scroll the halfway image along with it

@@ -29,9 +29,9 @@ namespace SelsaNo.Pages
             {
                 _measured = true;
 
-                var sizeRequest = new Rectangle(0, 0, width, AbsoluteLayout.AutoSize);
-                AbsoluteLayout.SetLayoutBounds(_homeImage, sizeRequest);
-                AbsoluteLayout.SetLayoutBounds(_loginView, sizeRequest);
+                var bounds = new Rectangle(0, 0, width, AbsoluteLayout.AutoSize);
+                AbsoluteLayout.SetLayoutBounds(_homeImage, bounds);
+                AbsoluteLayout.SetLayoutBounds(_loginView, bounds);
                 _rootView.HeightRequest = height;
 
                 GoTo(_loginView, _loginImage);
@@ -61,9 +61,9 @@ namespace SelsaNo.Pages
                 x,
                 length: SCROLL_ANIM_DURATION,
                 easing: Easing.CubicOut,
-                finished: (v, c) =>
+                finished: (_, cancelled) =>
                 {
-                    if (!c)
+                    if (!cancelled)
                     {
                         _scrollView.Animate(RESIZE_ANIM_NAME, h => _scrollView.HeightRequest = h, _scrollView.HeightRequest, tab.Height, length: 250, easing: Easing.CubicOut);
                     }
@@ -104,18 +104,18 @@ namespace SelsaNo.Pages
         private async void ScannStoreCodeCommand_Clicked(object sender, EventArgs e)
         {
 
-            Button CancelPage = new Button { Text = "Cancel", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start };
+            Button cancelButton = new Button { Text = "Cancel", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start };
 
-            ZXingDefaultOverlay Overlay = new ZXingDefaultOverlay
+            ZXingDefaultOverlay overlay = new ZXingDefaultOverlay
             {
                 TopText = "Touch to focus",
                 BottomText = string.Empty
             };
 
-            var stacklayout = new StackLayout { Children = { Overlay, CancelPage }, VerticalOptions = LayoutOptions.FillAndExpand };
+            var stacklayout = new StackLayout { Children = { overlay, cancelButton }, VerticalOptions = LayoutOptions.FillAndExpand };
 
             var scanPage = new ZXingScannerPage(null, stacklayout);
-            CancelPage.Clicked += async (s, ed) =>
+            cancelButton.Clicked += async (s, ed) =>
             {
                 await Navigation.PopModalAsync();
             };

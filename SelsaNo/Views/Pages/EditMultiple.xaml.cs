@@ -12,28 +12,28 @@ namespace SelsaNo.Views.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditMultiple : Rg.Plugins.Popup.Pages.PopupPage
     {
-        Guid ID;
-        string QuantityUpdate;
-        string MinUpdate;
-        string MaxUpdate;
+        Guid _productId;
+        string _originalQuantity;
+        string _originalMinimum;
+        string _originalMaximum;
         public EditMultiple(SelsaNo.Models.Product product)
         {
             InitializeComponent();
-            ID = product.Id;
+            _productId = product.Id;
             Name.Text = product.Name;
             Img.Source = product.ImageSource;
             Quantity.Text = product.Quantity.ToString();
-            QuantityUpdate = product.Quantity.ToString();
+            _originalQuantity = product.Quantity.ToString();
             MinQty.Text = product.Minimum.ToString();
             MaxQty.Text = product.Maximum.ToString();
-            MinUpdate = MinQty.Text;
-            MaxUpdate = MaxQty.Text;
+            _originalMinimum = MinQty.Text;
+            _originalMaximum = MaxQty.Text;
 
         }
 
         async void SaveItem_Clicked(System.Object sender, System.EventArgs e)
         {
-            if (QuantityUpdate.ToString() == Quantity.Text && MinUpdate == MinQty.Text && MaxUpdate == MaxQty.Text)
+            if (_originalQuantity == Quantity.Text && _originalMinimum == MinQty.Text && _originalMaximum == MaxQty.Text)
             {
                  await DisplayAlert("Error", "Quantity Unchanged!", "OK");
             }
@@ -45,12 +45,12 @@ namespace SelsaNo.Views.Pages
                     try
                     {
                         // Set last updated item stuff
-                        GlobalResources.App.LastServerHubObjectId = ID.ToString();
+                        GlobalResources.App.LastServerHubObjectId = _productId.ToString();
                         GlobalResources.App.LastServerHubUpdateType = "MarketProductQuantityUpdate";
 
                         //Send to hub
-                        string MarketProduct = Newtonsoft.Json.JsonConvert.SerializeObject(new DataModels.MarketProduct { Id = ID, Quantity = int.Parse(Quantity.Text), MinimumQuantity = int.Parse(MinQty.Text), MaximumQuantity = int.Parse(MaxQty.Text), MachineId = GlobalResources.App.ID });
-                        await hub.InvokeAsync("SendMarketProductObjectUpdate", MarketProduct);
+                        string productJson = Newtonsoft.Json.JsonConvert.SerializeObject(new DataModels.MarketProduct { Id = _productId, Quantity = int.Parse(Quantity.Text), MinimumQuantity = int.Parse(MinQty.Text), MaximumQuantity = int.Parse(MaxQty.Text), MachineId = GlobalResources.App.ID });
+                        await hub.InvokeAsync("SendMarketProductObjectUpdate", productJson);
                         Device.StartTimer(TimeSpan.FromSeconds(0.5), () =>
                         {
                         PopupNavigation.Instance.PopAsync(true);
@@ -71,51 +71,51 @@ namespace SelsaNo.Views.Pages
         }
         void RestQuantity_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(Quantity.Text);
-            if (v > 0)
+            int quantity = int.Parse(Quantity.Text);
+            if (quantity > 0)
             {
-                v--;
-                Quantity.Text = v.ToString();
+                quantity--;
+                Quantity.Text = quantity.ToString();
             }
         }
         void SumQuantity_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(Quantity.Text);
+            int quantity = int.Parse(Quantity.Text);
 
-            v++;
-            Quantity.Text = v.ToString();
+            quantity++;
+            Quantity.Text = quantity.ToString();
         }
         void RestMin_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(MinQty.Text);
-            if (v > 0)
+            int minimum = int.Parse(MinQty.Text);
+            if (minimum > 0)
             {
-                v--;
-                MinQty.Text = v.ToString();
+                minimum--;
+                MinQty.Text = minimum.ToString();
             }
         }
         void SumMin_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(MinQty.Text);
+            int minimum = int.Parse(MinQty.Text);
 
-            v++;
-            MinQty.Text = v.ToString();
+            minimum++;
+            MinQty.Text = minimum.ToString();
         }
         void RestMax_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(MaxQty.Text);
-            if (v > 0)
+            int maximum = int.Parse(MaxQty.Text);
+            if (maximum > 0)
             {
-                v--;
-                MaxQty.Text = v.ToString();
+                maximum--;
+                MaxQty.Text = maximum.ToString();
             }
         }
         void SumMax_TouchUp(System.Object sender, EventArgs e)
         {
-            int v = int.Parse(MaxQty.Text);
+            int maximum = int.Parse(MaxQty.Text);
 
-            v++;
-            MaxQty.Text = v.ToString();
+            maximum++;
+            MaxQty.Text = maximum.ToString();
         }
     }
 }
