@@ -9,7 +9,7 @@ namespace SelsaNo.ViewModels
     /// </summary>
     class AlertPay : PopupPage
     {
-        public AlertPay(string Source)
+        public AlertPay(string iconSource)
         {
             // Taps on the dimmed background do not dismiss the popup.
             CloseWhenBackgroundIsClicked = false;
@@ -28,15 +28,15 @@ namespace SelsaNo.ViewModels
                 Padding = 20,
                 CornerRadius = 15,
             };
-            var childFrame = new StackLayout { Spacing = 10, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.CenterAndExpand };
+            var contentLayout = new StackLayout { Spacing = 10, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.CenterAndExpand };
             // The string converts implicitly to an ImageSource, read as a URI when absolute,
             // otherwise as a file.
-            var logo = new Image { Source = Source, HeightRequest = 50, WidthRequest = 50, Aspect = Aspect.AspectFit };
+            var logo = new Image { Source = iconSource, HeightRequest = 50, WidthRequest = 50, Aspect = Aspect.AspectFit };
             var lblText = new Label { Text = "Product Update", TextColor = Color.White, HorizontalTextAlignment = TextAlignment.Center };
 
-            childFrame.Children.Add(logo);
-            childFrame.Children.Add(lblText);
-            backdropFrame.Content = childFrame;
+            contentLayout.Children.Add(logo);
+            contentLayout.Children.Add(lblText);
+            backdropFrame.Content = contentLayout;
             background.Children.Add(backdropFrame);
 
             Content = background;

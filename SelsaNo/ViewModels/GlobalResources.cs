@@ -18,8 +18,8 @@ public class GlobalResources : ViewModel
     // Define un objeto de tipo Stream
     public Stream resourceStream;
 
-    // Id de Producto
-    private Guid iD;
+    // Id de la máquina
+    private Guid _machineId;
 
     // Define un objeto de tipo MarketUser
     private MarketUser _sesionMarketUser;
@@ -72,9 +72,9 @@ public class GlobalResources : ViewModel
     public Guid ID
     {
         get =>
-        iD;
+        _machineId;
         set =>
-        SetProperty(ref iD, value);
+        SetProperty(ref _machineId, value);
     }
 
     public MarketUser SesionMarketUser
@@ -129,14 +129,14 @@ public class GlobalResources : ViewModel
 
         // El método que maneja las notificaciones de actualización de objetos
 
-        hubConnection.On<string>("ReceiveObjectUpdateNotification", (ObjectUpdateNotification) =>
+        hubConnection.On<string>("ReceiveObjectUpdateNotification", (notificationJson) =>
         {
             // A notification counts only while both the object id and the update type are set.
             // Otherwise the error popup is shown.
             if (LastServerHubObjectId != "" && LastServerHubUpdateType != "")
             {
 
-                var notification = JsonConvert.DeserializeObject<Notification>(ObjectUpdateNotification);
+                var notification = JsonConvert.DeserializeObject<Notification>(notificationJson);
 
                 // && binds tighter than ||, so the Reboot and Force Sync exclusion applies only to
                 // the update-type match. An object-id match with a successful update shows success
@@ -246,15 +246,13 @@ public class GlobalResources : ViewModel
     }
 
     // Alerta para el pago exitoso
-    public async Task AlertPay(string Source)
+    public async Task AlertPay(string iconSource)
     {
         // If the popup cannot be pushed, a plain alert is shown instead.
         try
         {
-            AlertPay alertPay = new AlertPay( Source );
-
             // Mostrar la página emergente
-            await PopupNavigation.Instance.PushAsync(alertPay, true);
+            await PopupNavigation.Instance.PushAsync(new AlertPay(iconSource), true);
 
         }
         catch (Exception ex)

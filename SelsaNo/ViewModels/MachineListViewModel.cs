@@ -42,7 +42,7 @@ public class MachineListViewModel : ViewModel
         });
 
         // Single execution stops repeated taps from starting a second logout while one runs.
-        LogOutCommand = new AsyncCommand(MarketLoginCommands, allowsMultipleExecutions: false);
+        LogOutCommand = new AsyncCommand(LogOutAsync, allowsMultipleExecutions: false);
 
         SearchCommand = new AsyncCommand(SearchMachinesAsync);
     }
@@ -77,7 +77,7 @@ public class MachineListViewModel : ViewModel
     /// Removes the session keys and saves them before navigating, so the logout persists. Without
     /// IxterelSufix the hub URL cannot be built until it is set again.
     /// </summary>
-    private async Task MarketLoginCommands()
+    private async Task LogOutAsync()
     {
         // Remueve las características del Properties de Market
         Xamarin.Forms.Application.Current.Properties.Remove("OperatorManager");
@@ -96,10 +96,10 @@ public class MachineListViewModel : ViewModel
         base.OnStart();
 
         // Not awaited, so OnStart returns at once.
-        _ = LoadProductsAsync();
+        _ = LoadMachinesAsync();
     }
 
-    private async Task LoadProductsAsync()
+    private async Task LoadMachinesAsync()
     {
         _modalService.ShowLoading("Loading Machines");
 
@@ -146,7 +146,7 @@ public class MachineListViewModel : ViewModel
         // Empty or whitespace text reloads the full list, with the loading indicator.
         if (string.IsNullOrWhiteSpace(SearchText))
         {
-            await LoadProductsAsync();
+            await LoadMachinesAsync();
             return;
         }
 

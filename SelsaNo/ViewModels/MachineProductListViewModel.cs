@@ -21,7 +21,7 @@ namespace SelsaNo.ViewModels
 {
     public class MachineProductListViewModel : ViewModel
     {
-        private readonly IMachineProductsService _ixterelServer;
+        private readonly IMachineProductsService _machineProductsService;
         private LayoutState _loadState = LayoutState.Loading;
         private Machine _machine;
         private ObservableCollection<Product> _items;
@@ -91,7 +91,7 @@ namespace SelsaNo.ViewModels
 
         public MachineProductListViewModel(IMachineProductsService machineProductsService)
         {
-            _ixterelServer = machineProductsService;
+            _machineProductsService = machineProductsService;
             
 
             AddProductCommand = new AsyncCommand(() =>
@@ -119,7 +119,7 @@ namespace SelsaNo.ViewModels
             Product[] products;
             try
             {
-                products = await _ixterelServer.GetMachineProductAsync(_machine.Id); // Retrieving products 
+                products = await _machineProductsService.GetMachineProductAsync(_machine.Id); // Retrieving products 
             }
             catch (Exception ex)
             {

@@ -32,7 +32,7 @@ namespace SelsaNo.ViewModels
                 SessionStart();
             }
 
-            LoginCommand = new AsyncCommand(() => MarketLoginCommands(Email, Password), allowsMultipleExecutions: false);
+            LoginCommand = new AsyncCommand(() => LoginAsync(Email, Password), allowsMultipleExecutions: false);
         }
         public string Email
         {
@@ -52,21 +52,21 @@ namespace SelsaNo.ViewModels
             {
                 string email = Application.Current.Properties["Email"] as string;
                 string password = Application.Current.Properties["Password"] as string;
-                await MarketLoginCommands(email, password);
+                await LoginAsync(email, password);
             }
             catch (Exception ex)
             {
                 await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
         }
-        private async Task MarketLoginCommands(string Email, string Password)
+        private async Task LoginAsync(string email, string password)
         {
             
 
-            if (!string.IsNullOrEmpty(Email) && !string.IsNullOrEmpty(Password))
+            if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
             {
 
-                MarketUser marketUser = new MarketUser() { Email = Email, Password = Password, MachineId = new Guid("D911DEA2-7CE1-4DA5-98C0-FD91F4F1D26F") };
+                MarketUser marketUser = new MarketUser() { Email = email, Password = password, MachineId = new Guid("D911DEA2-7CE1-4DA5-98C0-FD91F4F1D26F") };
 
                 MarketUser user = await _ixterelServerService.MarketUserLoginAsync(marketUser);
 

@@ -25,7 +25,7 @@ namespace SelsaNo.ViewModels
             ForgotPasswordCommand = new AsyncCommand(() => _navigationService.PushAsync<ForgotPasswordPage>());
             _ixterelServerService = IxterelServerService;
 
-            LoginCommand = new AsyncCommand(() => OperatorLoginCommands());
+            LoginCommand = new AsyncCommand(() => OperatorLoginAsync());
             StoreCodeCommand = new AsyncCommand(() => StoreCode());
         }
         
@@ -52,7 +52,7 @@ namespace SelsaNo.ViewModels
         /// Operator sign-in. Any response that contains neither rejection text and is not the
         /// "Error" of an unreachable server is taken as the operator's IxterelSufix.
         /// </summary>
-        private async Task OperatorLoginCommands()
+        private async Task OperatorLoginAsync()
         {
             if (!string.IsNullOrEmpty(Email) && !string.IsNullOrEmpty(Password))
             {
