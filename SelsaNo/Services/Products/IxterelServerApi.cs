@@ -56,20 +56,16 @@ namespace SelsaNo.Services.Products
 
         public async Task<List<MarketProduct>> GetMarketProductsAsync()
         {
-            var Request = new HttpRequestMessage();
             Uri RestUrl = new Uri(TelrivikApi + "/" + (Application.Current.Properties["IxterelSufix"] as String) + "Api/Api/LiveSync/GetMachineProductList");
-            Request.Method = HttpMethod.Post;
             // MachineId is kept as a string and parsed to a Guid, then sent as a JSON string. A
             // missing or malformed id throws before the try.
-            var StrinContentRequest = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new Guid(Application.Current.Properties["MachineId"] as String)), Encoding.UTF8, "application/json");
-
-            Request.Headers.Add("Accept", "application/json");
+            var requestContent = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new Guid(Application.Current.Properties["MachineId"] as String)), Encoding.UTF8, "application/json");
 
             using var client = new HttpClient();
 
             try
             {
-                using var httpResponseMessage = await client.PostAsync(RestUrl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestUrl, requestContent);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
@@ -145,7 +141,7 @@ namespace SelsaNo.Services.Products
         public async Task<string> OperatorLogin(string Email, string Password)
         {
 
-            var WebLogin = new WebLogin
+            var webLogin = new WebLogin
             {
                 Email = Email,
                 Password = Password,
@@ -158,7 +154,7 @@ namespace SelsaNo.Services.Products
             using var client = new HttpClient();
             // The body is serialized from the WebLogin property names, as
             // {"Email":...,"Password":...}.
-            var WebLoginDataJson = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(WebLogin), Encoding.UTF8, "application/json");
+            var WebLoginDataJson = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(webLogin), Encoding.UTF8, "application/json");
 
             try
             {
@@ -198,19 +194,15 @@ namespace SelsaNo.Services.Products
 
         public async Task<MarketUser> MarketUserLoginAsync(MarketUser marketUser)
         {
-            var Request = new HttpRequestMessage();
             // This URL is fixed and never reads "IxterelSufix", so it needs no registered store.
             Uri RestURl = new Uri(Settings.AppServerUrl + "/ServerApi/Api/LiveSync/GetMarketUser");
-            Request.Method = HttpMethod.Post;
-            var StrinContentRequest = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(marketUser), Encoding.UTF8, "application/json");
-
-            Request.Headers.Add("Accept", "application/json");
+            var requestContent = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(marketUser), Encoding.UTF8, "application/json");
 
             using var client = new HttpClient();
 
             try
             {
-                using var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestURl, requestContent);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
@@ -236,14 +228,10 @@ namespace SelsaNo.Services.Products
         {
 
 
-            var Request = new HttpRequestMessage();
             // A missing "IxterelSufix" key throws here, outside the try, instead of returning an
             // empty list.
             Uri RestURl = new Uri(TelrivikApi + "/" + (Application.Current.Properties["IxterelSufix"] as String) + "Api/Api/LiveSync/GetMachineList");
 
-            Request.Method = HttpMethod.Get;
-
-            Request.Headers.Add("Accept", "application/json");
 
             using var client = new HttpClient();
 
@@ -254,14 +242,14 @@ namespace SelsaNo.Services.Products
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
-                    var Machine = JsonConvert.DeserializeObject<List<Machine>>(await httpResponseMessage.Content.ReadAsStringAsync());
+                    var machines = JsonConvert.DeserializeObject<List<Machine>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
 
-                    // A "null" body leaves Machine null, and Count() then throws into the catch.
+                    // A "null" body leaves machines null, and Count() then throws into the catch.
                     // Every path therefore returns a non-null list.
-                    if (Machine.Count() > 0)
+                    if (machines.Count() > 0)
                     {
-                        return Machine;
+                        return machines;
                     }
                     else
                     {
@@ -290,20 +278,16 @@ namespace SelsaNo.Services.Products
         /// </summary>
         public async Task<List<MarketProduct>> GetMachineProductListAsync(Guid MachineId)
         {
-            var Request = new HttpRequestMessage();
             // The suffix is read outside the try, so a missing key throws instead of returning an
             // empty list.
             Uri RestURl = new Uri(TelrivikApi + "/" + (Application.Current.Properties["IxterelSufix"] as String) + "Api/Api/LiveSync/GetMachineProductListMobile");
-            Request.Method = HttpMethod.Post;
-            var StrinContentRequest = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(MachineId), Encoding.UTF8, "application/json");
-
-            Request.Headers.Add("Accept", "application/json");
+            var requestContent = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(MachineId), Encoding.UTF8, "application/json");
 
             using var client = new HttpClient();
 
             try
             {
-                using var httpResponseMessage = await client.PostAsync(RestURl, StrinContentRequest);
+                using var httpResponseMessage = await client.PostAsync(RestURl, requestContent);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
