@@ -54,7 +54,7 @@ namespace SelsaNo.Pages
             {
                 HeightRequest = 250
             };
-            AbsoluteLayout.SetLayoutBounds(productImage, new Rectangle(0.5, 100, -1, -1));
+            AbsoluteLayout.SetLayoutBounds(productImage, new Rectangle(0.5, 100, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
             AbsoluteLayout.SetLayoutFlags(productImage, AbsoluteLayoutFlags.XProportional);
             productImage.SetBinding(Image.SourceProperty, new Binding("Product.ImageSource"));
             rootLayout.Children.Add(productImage);
@@ -84,7 +84,7 @@ namespace SelsaNo.Pages
                 Source = new FontImageSource
                 {
                     FontFamily = GetResource<string>("AppIcons"),
-                    Glyph = "\uE900",
+                    Glyph = Icons.Icon.ARROW_LEFT_2,
                     Color = Color.Black
                 }
             };

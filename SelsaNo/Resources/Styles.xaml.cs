@@ -1,4 +1,5 @@
 using SelsaNo.Effects;
+using SelsaNo.Icons;
 using SelsaNo.ViewModels;
 using Syncfusion.XForms.EffectsView;
 using Syncfusion.XForms.TextInputLayout;
@@ -45,7 +46,7 @@ namespace SelsaNo.Resources
                 Source = new FontImageSource
                 {
                     FontFamily = (string)FindResource("AppIcons"),
-                    Glyph = "\uE900",
+                    Glyph = Icon.ARROW_LEFT_2,
                     Color = Color.Black
                 }
             };
@@ -58,7 +59,7 @@ namespace SelsaNo.Resources
                 TextColor = Color.Black,
                 TranslationY = 1
             };
-            AbsoluteLayout.SetLayoutBounds(titleLabel, new Rectangle(0.5, 0.5, -1, -1));
+            AbsoluteLayout.SetLayoutBounds(titleLabel, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
             AbsoluteLayout.SetLayoutFlags(titleLabel, AbsoluteLayoutFlags.PositionProportional);
             titleLabel.SetBinding(Xamarin.Forms.Label.TextProperty, new Binding("Title", source: RelativeBindingSource.TemplatedParent));
             titleLayout.Children.Add(titleLabel);
@@ -69,7 +70,7 @@ namespace SelsaNo.Resources
                 Orientation = StackOrientation.Horizontal,
                 Spacing = -10
             };
-            AbsoluteLayout.SetLayoutBounds(toolbar, new Rectangle(1, 0.5, -1, 50));
+            AbsoluteLayout.SetLayoutBounds(toolbar, new Rectangle(1, 0.5, AbsoluteLayout.AutoSize, 50));
             AbsoluteLayout.SetLayoutFlags(toolbar, AbsoluteLayoutFlags.XProportional);
             toolbar.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("ToolbarItems", source: RelativeBindingSource.TemplatedParent));
             BindableLayout.SetItemTemplate(toolbar, new DataTemplate(LoadToolbarItemTemplate));
