@@ -19,7 +19,7 @@ using Xunit;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 7: the account menu and sign out, cards, addresses, transactions and the other screens.</summary>
+    /// <summary>The account menu and sign out, cards, addresses, transactions and the other screens.</summary>
     public class AccountTests : IClassFixture<Backend>
     {
         static MainPage StartMain(Dictionary<string, object> stored = null)

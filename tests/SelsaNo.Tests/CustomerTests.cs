@@ -10,7 +10,7 @@ using Tab = SelsaNo.Pages.Tab;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 6: the customer's MainPage, home, favorites, categories, product, reviews and search.</summary>
+    /// <summary>The customer's MainPage, home, favorites, categories, product, reviews and search.</summary>
     public class CustomerTests : IClassFixture<Backend>
     {
         const string North = "a0000000-0000-0000-0000-000000000001", Lobby = "a0000000-0000-0000-0000-000000000002";

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 5: the operator's machines, their stock, stock updates over the hub, adding products.</summary>
+    /// <summary>The operator's machines, their stock, stock updates over the hub, adding products.</summary>
     public class OperatorTests : IClassFixture<Backend>
     {
         const string Success = "190411.png", Error = "391247.png";

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 2: what the app's own services compute.</summary>
+    /// <summary>What the app's own services compute.</summary>
     public class ServicesTests : IClassFixture<Backend>
     {
         static readonly Guid North = new Guid("a0000000-0000-0000-0000-000000000001");

@@ -12,7 +12,7 @@ using ZXing.Net.Mobile.Forms;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 4: operator sign-in, store code and market-user sign-in against the backend stand-in.</summary>
+    /// <summary>Operator sign-in, store code and market-user sign-in against the backend stand-in.</summary>
     public class SignInTests : IClassFixture<Backend>
     {
         readonly Backend _backend;

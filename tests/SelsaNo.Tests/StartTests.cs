@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SelsaNo.Tests
 {
-    /// <summary>Issue 3: the app opens its first screen from what it stored (NavigationService.Initialize).</summary>
+    /// <summary>The app opens its first screen from what it stored (NavigationService.Initialize).</summary>
     public class StartTests : IClassFixture<Backend>
     {
         [Theory]
